@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using torneTec.SystemDesk.Components.ContainerManagement.Properties;
-using torneTec.SystemDesk.DomainModel.Interface;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 namespace torneTec.SystemDesk.Components.ContainerManagement.Dialogs
@@ -89,6 +88,12 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Dialogs
         /// <param name="e">Node event arguments</param>
         private void internalBehaviorTreeList_AfterCheckNode(object sender, DevExpress.XtraTreeList.NodeEventArgs e)
         {
+            // Accept becomes possible once a behavior has been chosen.
+            var acceptButton = AcceptButton as System.Windows.Forms.Button;
+            if (null != acceptButton)
+            {
+                acceptButton.Enabled = (null != internalBehaviorForImport);
+            }
         }
 
         /// <summary>
@@ -134,10 +139,16 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Dialogs
         #region Helper methods
 
         /// <summary>
-        /// Prepares the tree list; no nodes are added.
+        /// Fills the tree list with one checkable node per internal behavior, showing its short name.
         /// </summary>
         private void FillTreeList()
         {
+            internalBehaviorTreeList.Nodes.Clear();
+            foreach (var internalBehavior in internalBehaviors)
+            {
+                TreeListNode node = internalBehaviorTreeList.AppendNode(new object[] { internalBehavior.ShortName.Value }, null);
+                node.Tag = internalBehavior;
+            }
         }
 
         #endregion

@@ -4,6 +4,7 @@ using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.Messages;
 using ApiSeverity = torneTec.SystemDesk.ContainerManager.ContainerApi.Messages.Severity;
 using Severity = torneTec.SystemDesk.Core.Severity;
+using RawMessage = torneTec.SystemDesk.Core.RawMessage;
 
 namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 {

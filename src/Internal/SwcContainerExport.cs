@@ -17,7 +17,6 @@ using torneTec.SystemDesk.Components.ContainerManagement.Messages;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Entities.AUTOSAR403.SWComponentTemplate.Components;
 using torneTec.SystemDesk.Entities.EntityFoundation.EntityDescriptors;
-using torneTec.SystemDesk.Entities.EntityFoundation.Enums;
 using torneTec.SystemDesk.Entities.AUTOSAR403.AutosarTopLevelStructure;
 using System.IO;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using torneTec.SystemDesk.Components.ContainerManagement.Messages;
 using torneTec.SystemDesk.Core;
 
@@ -84,13 +85,13 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
             var filenames = new List<string>();
             var ownerOfFiles = new List<string>();
-            var hashcodes = new List<int>();
+            var contents = new List<byte[]>();
 
             for (int i = 0; i < codefilePaths.Count; i++)
             {
                 var currentFile = new FileInfo(codefilePaths[i]);
 
-                // The lists filenames, ownerOfFiles and hashcodes stay index-aligned; one entry
+                // The lists filenames, ownerOfFiles and contents stay index-aligned; one entry
                 // per distinct file name, from its first path.
                 if (!filenames.Contains(currentFile.Name))
                 {
@@ -99,14 +100,12 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
                     if (currentFile.Exists)
                     {
-                        // Array GetHashCode is reference-based, so two reads of the same content
-                        // almost never give equal values.
-                        hashcodes.Add(File.ReadAllBytes(currentFile.FullName).GetHashCode());
+                        contents.Add(File.ReadAllBytes(currentFile.FullName));
                     }
                     else
                     {
                         // Marker for missing file.
-                        hashcodes.Add(-1);
+                        contents.Add(null);
                     }
                 }
                 else
@@ -125,7 +124,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
                             // A missing second file never counts as identical, so it is always
                             // reported.
-                            if (currentFile.Exists && hashcodes[j] == File.ReadAllBytes(currentFile.FullName).GetHashCode())
+                            if (currentFile.Exists && contents[j] != null && contents[j].SequenceEqual(File.ReadAllBytes(currentFile.FullName)))
                             {
                                 foundsame = true;
                             }

@@ -54,6 +54,7 @@ namespace torneTec.SystemDesk.Components
         /// </summary>
         protected override void ConnectProvidedInternal()
         {
+            this.containerManagementPart._AddConnection(this.PpContainerManagement);
         }
 
         /// <summary>
@@ -71,6 +72,11 @@ namespace torneTec.SystemDesk.Components
         /// </summary>
         protected override void ConnectRequiredInternal()
         {
+            this.containerManagementPart._AddRequiredConnection(this.RpAutosarSerializer);
+            this.containerManagementPart._AddRequiredConnection(this.RpGuiServices);
+            this.containerManagementPart._AddRequiredConnection(this.RpPreferenceManager);
+            this.containerManagementPart._AddRequiredConnection(this.RpProjectManager);
+            this.containerManagementPart._AddRequiredConnection(this.RpValidationManager);
         }
 
         /// <summary>
