@@ -114,16 +114,20 @@ namespace ExampleHost
             }
         }
 
-        /// <summary>Prints the project's AUTOSAR files and their elements.</summary>
+        /// <summary>Prints the project's AUTOSAR files and their elements, with the elements they own.</summary>
         public void PrintProject()
         {
             Console.WriteLine("Project " + this.Project.File.Value);
             foreach (ARFile file in this.Project.ArFiles)
             {
                 Console.WriteLine("  " + file.Uri);
-                foreach (var element in file.Elements)
+                foreach (Identifiable element in file.Elements)
                 {
                     Console.WriteLine("    " + element);
+                    foreach (var owned in element.SelfAndOwned().Skip(1))
+                    {
+                        Console.WriteLine("      " + owned);
+                    }
                 }
             }
         }

@@ -118,7 +118,14 @@ namespace DevExpress.XtraEditors
 
             foreach (var editorButton in this.Buttons)
             {
-                var button = new Button { Text = editorButton.Caption, Dock = DockStyle.Right, Width = 60, Cursor = Cursors.Default };
+                var button = new Button
+                {
+                    Text = editorButton.Caption,
+                    Bounds = new Rectangle(this.owner.Width - 60, 0, 60, this.owner.Height),
+                    Anchor = AnchorStyles.Top | AnchorStyles.Right,
+                    Font = new Font(this.owner.Font.FontFamily, 6.75f),
+                    Cursor = Cursors.Default
+                };
                 var current = editorButton;
                 button.Click += (s, e) => ((ComboBoxEdit)this.owner).OnButtonClick(current);
                 this.owner.Controls.Add(button);
