@@ -9,7 +9,6 @@ using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.V1;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.Internal;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.CompareDialog;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog;
-using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Entities.AUTOSAR403.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.Entities.AUTOSAR403.SWComponentTemplate.Components;
@@ -141,11 +140,7 @@ namespace ContainerManagement.Tests
             var external = TestHost.ExportElsewhere("SwcA_Behavior", "SwcA_ImportedBehavior");
             this.host = TestHost.Start(out this.folder);
 
-            TestHost.Answer<ImportDialog>(dialog =>
-            {
-                TestHost.Find<TextBox>(dialog, "textBoxSourceCatalog").Text = external;
-                TestHost.Click(dialog, "buttonOk");
-            });
+            TestHost.AnswerImport(external);
             Assert.True(this.host.ContainerManagement.ImportContainer(this.SwcA));
 
             Assert.True(File.Exists(Path.Combine(this.folder, "Autosar/SwcA/SwcA.arxml")));
@@ -161,11 +156,7 @@ namespace ContainerManagement.Tests
             var external = TestHost.ExportElsewhere("SpeedIf", "DistanceIf");
             this.host = TestHost.Start(out this.folder);
 
-            TestHost.Answer<ImportDialog>(dialog =>
-            {
-                TestHost.Find<TextBox>(dialog, "textBoxSourceCatalog").Text = external;
-                TestHost.Click(dialog, "buttonOk");
-            });
+            TestHost.AnswerImport(external);
             Assert.True(this.host.ContainerManagement.ImportContainer(this.host.Project));
 
             var imported = (IPackageableElement)this.host.Project.Find("/Interfaces/DistanceIf");

@@ -9,7 +9,6 @@ using torneTec.SystemDesk.Components.ContainerManagement.Internal;
 using torneTec.SystemDesk.Components.ContainerManagement.Messages;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.Messages;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog;
-using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Entities.AUTOSAR403.SWComponentTemplate.Components;
 using torneTec.SystemDesk.Entities.AUTOSAR403.SWComponentTemplate.SwcInternalBehavior;
@@ -101,11 +100,7 @@ namespace ContainerManagement.Tests
             this.host = TestHost.Start(out this.folder);
             this.host.Project.ArFiles.AddNew().Uri.Set(new Uri("Other/SwcA.arxml", UriKind.Relative));
 
-            TestHost.Answer<ImportDialog>(dialog =>
-            {
-                TestHost.Find<TextBox>(dialog, "textBoxSourceCatalog").Text = external;
-                TestHost.Click(dialog, "buttonOk");
-            });
+            TestHost.AnswerImport(external);
             Assert.False(this.host.ContainerManagement.ImportContainer(this.SwcA));
 
             Assert.True(TestHost.Submitted<MultipleFilenameDefinitionMessage>());

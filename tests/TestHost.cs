@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.Messages;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Entities.AUTOSAR403.SWComponentTemplate.Components;
 using Xunit;
@@ -45,6 +46,16 @@ namespace ContainerManagement.Tests
                 }
             };
             timer.Start();
+        }
+
+        /// <summary>Answers the next import dialog: names the catalog to import and presses OK.</summary>
+        public static void AnswerImport(string catalog)
+        {
+            Answer<ImportDialog>(dialog =>
+            {
+                Find<TextBox>(dialog, "textBoxSourceCatalog").Text = catalog;
+                Click(dialog, "buttonOk");
+            });
         }
 
         public static T Find<T>(Control parent, string name) where T : Control

@@ -156,11 +156,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
 
         private void RaiseErrorInMessagePool()
         {
-            var handler = this.OnErrorInMessagePoolOccured;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
+            this.OnErrorInMessagePoolOccured?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -248,11 +244,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
 
         private void RaiseErrorInMessagePool()
         {
-            var handler = this.OnErrorInMessagePoolOccured;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
+            this.OnErrorInMessagePoolOccured?.Invoke(this, EventArgs.Empty);
         }
     }
 }

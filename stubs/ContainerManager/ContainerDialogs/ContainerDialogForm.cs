@@ -113,11 +113,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs
 
         protected void RaiseErrorInMessagePool()
         {
-            var handler = this.OnErrorInMessagePoolOccured;
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
-            }
+            this.OnErrorInMessagePoolOccured?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>Adds a button to the right of the bottom row; the first added is the rightmost.</summary>
