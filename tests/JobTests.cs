@@ -9,6 +9,7 @@ using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.V1;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.Internal;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.CompareDialog;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog;
 using torneTec.SystemDesk.Core;
 using torneTec.SystemDesk.Entities.AUTOSAR403.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.Entities.AUTOSAR403.SWComponentTemplate.Components;
@@ -103,7 +104,7 @@ namespace ContainerManagement.Tests
                 System.Console.SetOut(output);
                 dialog.ButtonHelp.PerformClick();
                 System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
-                Assert.Equal("Help: topic 98.200.872538124", output.ToString().Trim());
+                Assert.Equal("Help: topic 98.200.3", output.ToString().Trim());
             }
         }
 
@@ -156,8 +157,13 @@ namespace ContainerManagement.Tests
             var external = TestHost.ExportElsewhere("SpeedIf", "DistanceIf");
             this.host = TestHost.Start(out this.folder);
 
+            TestHost.Answer<ImportDialog>(dialog => TestHost.Click(dialog, "buttonCancel"));
+            Assert.True(this.host.ContainerManagement.ImportContainer(this.host.Project));
+            Assert.False(TestHost.Submitted<ImportSuccessfulMessage>());
+
             TestHost.AnswerImport(external);
             Assert.True(this.host.ContainerManagement.ImportContainer(this.host.Project));
+            Assert.True(TestHost.Submitted<ImportSuccessfulMessage>());
 
             var imported = (IPackageableElement)this.host.Project.Find("/Interfaces/DistanceIf");
             Assert.Equal("Interfaces.arxml", imported.ArFileRef.Value.Uri.ToString());
@@ -185,6 +191,11 @@ namespace ContainerManagement.Tests
 
             Assert.Equal(Path.Combine(this.folder, "Autosar/SwcA/SwcA.arxml"), File.ReadAllText(first).Trim());
             Assert.Contains("<SHORT-NAME>SwcA</SHORT-NAME>", File.ReadAllText(second));
+
+            // A project that was never saved has no container set to compare with.
+            this.host.Project.File.Set(null);
+            TestHost.Answer<CompareDialog>(dialog => TestHost.Click(dialog, "buttonClose"));
+            Assert.True(this.host.ContainerManagement.CompareContainer(this.SwcA));
         }
 
         [Fact]
@@ -200,8 +211,8 @@ namespace ContainerManagement.Tests
             Assert.True(cm.ExportContainer(this.SwcA, namedSet, string.Empty, "4.0.3"));
             Assert.Equal("/Swcs/SwcA", ContainerFiles.LoadContainerSet(namedSet).Containers.Single().AutosarPath);
 
-            var catalog = Path.Combine(this.folder, "Only", "Only.ctlg");
-            Assert.True(cm.ExportContainer(this.SwcA, string.Empty, catalog, "4.0.3"));
+            Directory.SetCurrentDirectory(this.folder);
+            Assert.True(cm.ExportContainer(this.SwcA, string.Empty, "Only/Only.ctlg", "4.0.3"));
             Assert.True(File.Exists(Path.Combine(this.folder, "Only", "SwcA.arxml")));
             Assert.Single(ContainerFiles.LoadContainerSet(this.ProjectSet).Containers);
         }

@@ -10,6 +10,7 @@ using torneTec.SystemDesk.Components.ContainerManagement.Messages;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.Messages;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog;
 using torneTec.SystemDesk.Core;
+using torneTec.SystemDesk.Entities.AUTOSAR403.GenericStructure.GeneralTemplateClasses;
 using torneTec.SystemDesk.Entities.AUTOSAR403.SWComponentTemplate.Components;
 using torneTec.SystemDesk.Entities.AUTOSAR403.SWComponentTemplate.SwcInternalBehavior;
 using Xunit;
@@ -79,6 +80,9 @@ namespace ContainerManagement.Tests
             Assert.True(TestHost.Submitted<ElementIsMappedToDefaultFileMessage>());
             Assert.True(TestHost.Submitted<ExportAbortMessage>());
             Assert.False(Directory.Exists(Path.Combine(this.folder, "Autosar")));
+
+            Assert.False(this.host.ContainerManagement.ExportContainer(this.SwcA, string.Empty, string.Empty, string.Empty));
+            Assert.False(MessagePool.BatchMode);
         }
 
         [Fact]
@@ -86,7 +90,7 @@ namespace ContainerManagement.Tests
         {
             var projectFile = File.ReadAllText(Path.Combine(this.folder, "SwcA.arxml"));
 
-            this.host.ContainerManagement.ExportContainer(this.SwcA, string.Empty, Path.Combine(this.folder, "SwcA.ctlg"), "4.2.2");
+            Assert.False(this.host.ContainerManagement.ExportContainer(this.SwcA, string.Empty, Path.Combine(this.folder, "SwcA.ctlg"), "4.2.2"));
 
             Assert.True(TestHost.Submitted<ContainerAndMasterdataFilenameCollisionMessage>());
             Assert.True(TestHost.Submitted<ExportAbortMessage>());
@@ -106,6 +110,11 @@ namespace ContainerManagement.Tests
             Assert.True(TestHost.Submitted<MultipleFilenameDefinitionMessage>());
             Assert.True(TestHost.Submitted<ImportAbortMessage>());
             Assert.Null(this.host.Project.Find("/Swcs/SwcA/SwcA_ImportedBehavior"));
+
+            var externalSet = Path.Combine(Path.GetDirectoryName(external), "../../Sample.cts");
+            Assert.False(this.host.ContainerManagement.ImportContainer((IIdentifiable)this.SwcA, externalSet, external, string.Empty, true));
+            Assert.False(this.host.ContainerManagement.ImportContainer(this.host.Project, externalSet, external, string.Empty, true));
+            Assert.Null(this.host.Project.Find("/Swcs/SwcA/SwcA_ImportedBehavior"));
         }
 
         [Fact]
@@ -118,6 +127,10 @@ namespace ContainerManagement.Tests
             var message = MessageBrowser.Messages.OfType<StandardContainerApiMessage>().Single();
             Assert.Equal(Severity.Error, message.Severity);
             Assert.Contains(missing, message.Parameters);
+            Assert.False(MessagePool.BatchMode);
+
+            Assert.False(this.host.ContainerManagement.ImportContainer((IIdentifiable)this.SwcA, Path.Combine(this.folder, "Sample.cts"), missing, string.Empty, true));
+            Assert.False(MessagePool.BatchMode);
         }
 
         [Fact]

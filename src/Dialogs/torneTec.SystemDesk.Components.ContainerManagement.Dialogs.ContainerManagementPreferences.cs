@@ -134,10 +134,10 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Dialogs
         public override void Help()
         {
             // The help context is built from the resource module numbers, not from the static
-            // fields on ContainerManagementComponent.
+            // fields on ContainerManagementComponent, and this page's context ID.
             IHelpContext helpContext = HelpManager.CreateHelpContext(Convert.ToInt32(Resources.MainModuleNumber),
                 Convert.ToInt32(Resources.SubModuleNumber),
-                872538124);
+                contextId);
 
             if (helpContext != null)
             {

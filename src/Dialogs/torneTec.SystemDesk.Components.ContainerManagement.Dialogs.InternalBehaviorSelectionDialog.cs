@@ -122,9 +122,13 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Dialogs
                     // This gives single selection. All nodes are cleared before the pending check
                     // applies, so at most one behavior stays checked.
                     internalBehaviorTreeList.NodesIterator.DoOperation(UncheckAllNodesIterator);
-                    // The choice is recorded when the node is checked. Unchecking a checked node
-                    // leaves the previous choice in place.
+                    // The choice is recorded when the node is checked, and cleared when the
+                    // checked node is unchecked.
                     internalBehaviorForImport = behavior;
+                }
+                else
+                {
+                    internalBehaviorForImport = null;
                 }
             }
             else

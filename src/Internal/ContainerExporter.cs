@@ -85,8 +85,11 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             Catalog rootCatalog = new Catalog();
 
             // Assigned before the rest is built because GetCatalogFilePath reads catalog.ShortName
-            // and catalog.Category when it has to generate a new file name.
+            // and catalog.Category when it has to generate a new file name. The blocks of a
+            // previous catalog are dropped, so they are created anew in this one.
             this.catalog = rootCatalog;
+            this.autosarAblock = null;
+            this.customFileAttributesAblock = null;
 
             ShortName shortname = new ShortName();
             rootCatalog.IsVirtual = true;
@@ -164,7 +167,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
         /// <summary>
         /// Collects file-type custom attributes from the element into a shared "Custom Files"
-        /// block. That block is created lazily, once per exporter, and only when at least one
+        /// block. That block is created lazily, once per catalog, and only when at least one
         /// usable path exists. Empty or null values are skipped, and absolute non-file URIs are
         /// dropped.
         /// </summary>

@@ -314,12 +314,13 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 return;
             }
             // With a single behaviour there is nothing to choose, so only the first A2L file is
-            // imported and no dialog is shown. This holds even in automation mode.
+            // imported and no dialog is shown. This holds even in automation mode. With several,
+            // automation shows no dialog that nobody could answer and leaves the A2L files out.
             if (imported.Count == 1)
             {
                 variableDescriptionService.ImportA2LFile(imported.First(), UpdatedA2lFiles[0]);
             }
-            else
+            else if (!AutomationImport)
             {
                 foreach (string a2lFile in UpdatedA2lFiles)
                 {
@@ -445,11 +446,11 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                     if (element is Package)
                     {
                         var subPackageGroups = GetPackages(element as Package);
-                        // A subpackage that yields no groups ends the whole walk, so any groups in
-                        // later siblings are not returned.
+                        // A subpackage that yields no groups is skipped; later siblings are still
+                        // walked.
                         if (subPackageGroups.FirstOrDefault() == null)
                         {
-                            yield break;
+                            continue;
                         }
                         foreach (var packageGroup in subPackageGroups)
                         {

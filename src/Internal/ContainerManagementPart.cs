@@ -111,6 +111,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             procStartInfo.Start();
             // giving the container manager time to start up 
             Thread.Sleep(500);
+            procStartInfo.Dispose();
         }
 
         /// <summary>
@@ -348,7 +349,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 }
             }
 
-            return true;
+            return !swcContainerExport.DetectErrorsDuringAnalysis;
         }
 
         /// <summary>
@@ -515,10 +516,10 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                         new ImportAbortMessage().Submit();
                         return false;
                     }
+
+                    new ImportSuccessfulMessage().Submit();
                 }
             }
-
-            new ImportSuccessfulMessage().Submit();
 
             return true;
         }
@@ -569,8 +570,9 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 var project = element.GetProject();
                 // The project file name must end in a four-character extension such as ".sdp".
                 // Those four characters are replaced by ".cts", so "C:\Work\Demo.sdp" becomes
-                // "C:\Work\Demo.cts". A name shorter than four characters throws.
-                var containerPath = project.File.Value.Remove(project.File.Value.Length - 4, 4) + ".cts";
+                // "C:\Work\Demo.cts". A name shorter than four characters throws. A project that has
+                // never been saved has no file and gets an empty path.
+                var containerPath = project.File.Value == null ? string.Empty : project.File.Value.Remove(project.File.Value.Length - 4, 4) + ".cts";
                 return containerPath;
             }
 
@@ -657,6 +659,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
             if (entity == null)
             {
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -668,6 +671,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             if (ContainerApiMessageForwarder.AnyWarning)
             {
                 ContainerApiMessageForwarder.SubmitApiMessages(MessagePool.RootMessageContext, true);
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -691,14 +695,16 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 ContainerApiMessageForwarder.SubmitApiMessages(MessagePool.RootMessageContext, true);
                 var swcContainerImport = new SwcContainerImport(automationImport.LocalCatalog, automationImport.LocalCatalogFilePath, GetContainerSetPath(entity), this, entity.GetProject());
 
-                if (importAutosarFiles)
+                // A failed file import makes the method report false.
+                if (importAutosarFiles && !swcContainerImport.ImportAutosarFiles(automationImport.UpdatedAutosarFiles, entity))
                 {
-                    // The result of the file import is not checked; the method still reports true.
-                    swcContainerImport.ImportAutosarFiles(automationImport.UpdatedAutosarFiles, entity);
+                    ContainerApiMessageForwarder.BatchMode = false;
+                    return false;
                 }
             }
             else
             {
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -725,6 +731,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
             if (entity == null)
             {
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -735,6 +742,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             if (ContainerApiMessageForwarder.AnyWarning)
             {
                 ContainerApiMessageForwarder.SubmitApiMessages(MessagePool.RootMessageContext, true);
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -756,13 +764,15 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 ContainerApiMessageForwarder.SubmitApiMessages(MessagePool.RootMessageContext, true);
                 var swcContainerImport = new SwcContainerImport(automationImport.LocalCatalog, automationImport.LocalCatalogFilePath, GetContainerSetPath(entity), this, entity);
 
-                if (importAutosarFiles)
+                if (importAutosarFiles && !swcContainerImport.ImportAutosarFiles(automationImport.UpdatedAutosarFiles))
                 {
-                    swcContainerImport.ImportAutosarFiles(automationImport.UpdatedAutosarFiles);
+                    ContainerApiMessageForwarder.BatchMode = false;
+                    return false;
                 }
             }
             else
             {
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -797,7 +807,8 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
         {
             // If both targets are empty, the project's own container set is used and the catalog
             // is derived below. If a catalog is given, the container set is dropped. If only a set
-            // is given, the catalog is derived from it.
+            // is given, the catalog is derived from it. Relative paths are resolved against the
+            // current working directory.
             if (string.IsNullOrEmpty(targetContainerSet) && string.IsNullOrEmpty(targetCatalogFile))
             {
                 targetContainerSet = Path.GetFullPath(GetContainerSetPath(entity));
@@ -806,9 +817,11 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             else if (!string.IsNullOrEmpty(targetCatalogFile))
             {
                 targetContainerSet = null;
+                targetCatalogFile = Path.GetFullPath(targetCatalogFile);
             }
             else
             {
+                targetContainerSet = Path.GetFullPath(targetContainerSet);
                 targetCatalogFile = "";
             }
 
@@ -821,6 +834,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
             if (entity == null)
             {
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -829,6 +843,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             if (ContainerApiMessageForwarder.AnyWarning)
             {
                 ContainerApiMessageForwarder.SubmitApiMessages(MessagePool.RootMessageContext, true);
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -844,6 +859,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 }
                 else
                 {
+                    ContainerApiMessageForwarder.BatchMode = false;
                     throw new ArgumentNullException(((IRawMessage)new AutosarExportVersionInvalidMessage()).TlMessageText);
                 }
             }
@@ -863,10 +879,15 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                  */
                 var container = ContainerApiHelpers.FindContainer(targetContainerSet, entity.ShortName.Value, entity.Uuid.ToString(), entity.AUTOSARPathName, entity.SdId.ToString());
                 // A component not yet in the set gets a new catalog name from its short name and
-                // the default export category.
+                // the default export category. One already in the set keeps its catalog, which
+                // the set names relative to its own folder.
                 if (container == null)
                 {
                     targetCatalogFile = WorkflowManager.GetNewTargetCatalogRelativeName(entity.ShortName.Value, WorkflowManager.GetDefaultContainerCategory("Autosar", torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerWorkflow.V110.ScopeEnum.ExportWorkflow));
+                }
+                else
+                {
+                    targetCatalogFile = Path.Combine(Path.GetDirectoryName(targetContainerSet) ?? string.Empty, container.CatalogFile);
                 }
 
                 // Names without the catalog extension get it appended, so "Demo" becomes
@@ -885,6 +906,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             // stage.
             if (ContainerApiMessageForwarder.SubmitApiMessages(MessagePool.RootMessageContext, true))
             {
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -896,11 +918,13 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
             if (ContainerApiMessageForwarder.SubmitApiMessages(MessagePool.RootMessageContext, true))
             {
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
             if (swcContainerExport.DetectErrorsDuringAnalysis)
             {
+                ContainerApiMessageForwarder.BatchMode = false;
                 return false;
             }
 
@@ -912,6 +936,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
                 if (ContainerApiMessageForwarder.SubmitApiMessages(MessagePool.RootMessageContext, true))
                 {
+                    ContainerApiMessageForwarder.BatchMode = false;
                     return false;
                 }
 
@@ -919,7 +944,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             }
 
             ContainerApiMessageForwarder.BatchMode = false;
-            return true;
+            return !swcContainerExport.DetectErrorsDuringAnalysis;
         }
 
         private void automationImport_OnErrorInMessagePoolOccured(object sender, EventArgs e)

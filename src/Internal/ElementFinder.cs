@@ -255,10 +255,10 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
       IBaseElement target = GetTargetOfAutosarPath(autosarPath, originRootPackage);
 
-      if (target != null)
+      if (target != null && !Elements.Contains(target))
       {
-        // The target is queued without checking Elements; an already found target is processed
-        // again but adds nothing new to Elements.
+        // An already found target is not queued again, so targets that refer to each other
+        // end the search.
         NewElements.Add(target);
       }
     }

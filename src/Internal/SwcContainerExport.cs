@@ -111,10 +111,14 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 }
 
                 // Every element stored in the same file is exported with it, not only the
-                // referenced one, because export writes whole files.
+                // referenced one, because export writes whole files. Each is added once, however
+                // many of the file's elements were referenced.
                 foreach (IPackageableElement referencedElementInArFile in referencedElement.ArFileRef.Value.ArElementRef)
 				{
-					aggregatedElements.Add(referencedElementInArFile);
+					if (!aggregatedElements.Contains(referencedElementInArFile))
+					{
+						aggregatedElements.Add(referencedElementInArFile);
+					}
 					if (referencedElementInArFile is IAtomicSwComponentType && !applicationComponentList.Contains(referencedElementInArFile.SdId))
 					{
 						applicationComponentList.Add(referencedElementInArFile.SdId);
@@ -308,7 +312,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
 			if (hasErrors)
 			{
-				execFileAssignAnalysisMessage.Severity = Severity.error;
+				execFileAssignAnalysisMessage.Severity = Severity.Error;
 			}
 			
 			execFileAssignAnalysisMessage.Submit();
@@ -328,8 +332,8 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 		{
 		IProject project = element.GetProject();
 		// Swaps the last four characters of the project file path for ".cts", so this assumes a
-		// three-letter extension.
-		string containerSetPath = project.File.Value.Remove(project.File.Value.Length - 4, 4) + ".cts";
+		// three-letter extension. A project that has never been saved gets an empty path.
+		string containerSetPath = project.File.Value == null ? string.Empty : project.File.Value.Remove(project.File.Value.Length - 4, 4) + ".cts";
 
 		return containerSetPath;
 		}

@@ -506,10 +506,9 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                                             // referenced are appended afterwards.
                                             zipWriter.WriteContainer(dialog.Filename, true);
                                             progressBarExport.UpdateProgressbar();
-                                            // This deletes the whole parent temp folder, so it
-                                            // also removes the random sub-folders left by any
-                                            // other run.
-                                            Directory.Delete(Path.Combine(Path.GetTempPath(), tempFoldername), true);
+                                            // Only this run's own folder is deleted, so another
+                                            // run's folder is left alone.
+                                            Directory.Delete(tempPath, true);
                                             progressBarExport.UpdateProgressbar();
                                         int numberOfFiles = 0;
                                         List<string> filesToCopy = new List<string>();
@@ -539,10 +538,11 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                                         }
                                         catch (Exception ex)
                                         {
-                                            // Failures while zipping or copying are only reported
-                                            // as messages. The finish message and the true result
-                                            // still follow.
+                                            // Failures while zipping or copying end the export
+                                            // with false.
                                             new WriteContainerError(dialog.Filename, ex.Message).Submit();
+                                            progressBarExport.Close();
+                                            return false;
                                         }
                                         new VEcuContainerExportFinished().Submit();
                                         this.managementPart.CheckMessagesAndSubmitToMessageHandler();
@@ -697,8 +697,9 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                         tool = codeFile.Tool.Name;
                     }
                     // A file that is missing is still listed when its category disables copying. A
-                    // missing file whose category allows copying is left out without a message.
-                    if (info.Exists || !fileCategory.EnableCopy)
+                    // missing file whose category allows copying, or that has no category, is left
+                    // out without a message.
+                    if (info.Exists || (fileCategory != null && !fileCategory.EnableCopy))
                     {
                         string mime = WorkflowManager.GetDefaultFileMimetype(info.FullName, scope);
 
@@ -706,11 +707,11 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                         {
                             // The last argument marks the entry as a pseudo copy when its category
                             // disables copying.
-                            filelist.Add(new ContainerFile(Path.Combine(destinationFolder, info.Name), category, "", mime, tool, info.FullName, (!fileCategory.EnableCopy)));
+                            filelist.Add(new ContainerFile(Path.Combine(destinationFolder, info.Name), category, "", mime, tool, info.FullName, (fileCategory != null && !fileCategory.EnableCopy)));
                         }
                         else
                         {
-                            filelist.Add(new ContainerFile(Path.Combine(VECUContainerExporter.sharedFolderName, info.Name), category, "", mime, tool, info.FullName, (!fileCategory.EnableCopy)));
+                            filelist.Add(new ContainerFile(Path.Combine(VECUContainerExporter.sharedFolderName, info.Name), category, "", mime, tool, info.FullName, (fileCategory != null && !fileCategory.EnableCopy)));
                         }
                     }
                 }
@@ -749,17 +750,17 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                     {
                         tool = codeFile.Tool.Name;
                     }
-                    if (info.Exists || !fileCategory.EnableCopy)
+                    if (info.Exists || (fileCategory != null && !fileCategory.EnableCopy))
                     {
                         string mime = WorkflowManager.GetDefaultFileMimetype(info.FullName, scope);
 
                         if (!sharedFileCandidates.Contains(info.Name))
                         {
-                            filelist.Add(new ContainerFile(Path.Combine(destinationFolder, info.Name), category, "", mime, tool, info.FullName, (!fileCategory.EnableCopy)));
+                            filelist.Add(new ContainerFile(Path.Combine(destinationFolder, info.Name), category, "", mime, tool, info.FullName, (fileCategory != null && !fileCategory.EnableCopy)));
                         }
                         else
                         {
-                            filelist.Add(new ContainerFile(Path.Combine(VECUContainerExporter.sharedFolderName, info.Name), category, "", mime, tool, info.FullName, (!fileCategory.EnableCopy)));
+                            filelist.Add(new ContainerFile(Path.Combine(VECUContainerExporter.sharedFolderName, info.Name), category, "", mime, tool, info.FullName, (fileCategory != null && !fileCategory.EnableCopy)));
                         }
                     }
                 }

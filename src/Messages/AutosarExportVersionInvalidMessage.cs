@@ -13,7 +13,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Messages
 		/// Constructor
 		/// </summary>
 		internal AutosarExportVersionInvalidMessage()
-			: base(Severity.error)
+			: base(Severity.Error)
 		{
 			ModuleName = Resources.SystemDeskComponentName;
 			MainModuleNumber = ContainerManagementComponent.MainModuleNumber;

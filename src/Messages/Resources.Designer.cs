@@ -13,7 +13,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Messages
 			MainModuleNumber = ContainerManagementComponent.MainModuleNumber;
 			SubModuleNumber = ContainerManagementComponent.SubModuleNumber;
 			MessageCode = 2021;
-			Severity = torneTec.SystemDesk.Core.Severity.error;
+			Severity = torneTec.SystemDesk.Core.Severity.Error;
 
             AddParameter(message);
 

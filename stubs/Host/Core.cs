@@ -14,8 +14,7 @@ namespace torneTec.SystemDesk.Core
         Warning,
         Error,
         SevereError,
-        FatalError,
-        error = Error
+        FatalError
     }
 
     public enum DialogFormat

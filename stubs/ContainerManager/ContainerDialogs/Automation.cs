@@ -91,8 +91,8 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
     }
 
     /// <summary>
-    /// Exports a virtual catalog without a dialog: into the catalog of the set's container, or
-    /// into the given catalog; then enters the container into the set when one is given.
+    /// Exports a virtual catalog without a dialog into the given catalog, then enters the
+    /// container into the set when one is given.
     /// </summary>
     public class AutomationExport
     {
@@ -103,7 +103,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
         private string sdId;
 
         /// <param name="targetContainerSet">The set to enter the container into; null or empty for none.</param>
-        /// <param name="targetCatalogFile">The catalog to export into when the set does not name one.</param>
+        /// <param name="targetCatalogFile">The catalog to export into when Initialize is given none.</param>
         public AutomationExport(string targetContainerSet, string targetCatalogFile)
         {
             this.targetContainerSet = targetContainerSet;
@@ -123,8 +123,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
         {
             this.autosarPath = autosarPath;
             this.sdId = sdId;
-            var target = CatalogSynchronizer.FindSetCatalog(this.targetContainerSet, virtualCatalog, autosarPath, sdId)
-                ?? (targetCatalog != null ? targetCatalog.LocalPath : this.targetCatalogFile);
+            var target = targetCatalog != null ? targetCatalog.LocalPath : this.targetCatalogFile;
             if (string.IsNullOrEmpty(target))
             {
                 ApiMessages.Error(ApiMessages.FileMissing, "No target catalog was given for the export.", null);
