@@ -315,7 +315,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             }
             // With a single behaviour there is nothing to choose, so only the first A2L file is
             // imported and no dialog is shown. This holds even in automation mode. With several,
-            // automation shows no dialog that nobody could answer and leaves the A2L files out.
+            // automation shows no dialog, as nobody could answer it, and leaves the A2L files out.
             if (imported.Count == 1)
             {
                 variableDescriptionService.ImportA2LFile(imported.First(), UpdatedA2lFiles[0]);
