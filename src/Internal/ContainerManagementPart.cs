@@ -93,9 +93,9 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 
         private void ExecuteStartContainerManager(object sender, EventArgs args)
         {
-            var procStartInfo = new Process();
+            var containerManagerProcess = new Process();
             var pathToBin = Path.Combine(EnvironmentManager.ApplicationRoot, "bin");
-            procStartInfo.StartInfo.FileName = Path.Combine(pathToBin, Settings.Default.ContainerManagerExecutable);
+            containerManagerProcess.StartInfo.FileName = Path.Combine(pathToBin, Settings.Default.ContainerManagerExecutable);
 
             // If a container set exists in the project folder, this container set will be opened in the container manager
             var containerSetCompletePath = this.GetContainerSetPath(null);
@@ -105,13 +105,13 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             {
                 // The path is quoted so that folders with spaces reach the container manager as
                 // one argument.
-                procStartInfo.StartInfo.Arguments = "-source \"" + containerSetCompletePath + "\"";
+                containerManagerProcess.StartInfo.Arguments = "-source \"" + containerSetCompletePath + "\"";
             }
 
-            procStartInfo.Start();
+            containerManagerProcess.Start();
             // giving the container manager time to start up 
             Thread.Sleep(500);
-            procStartInfo.Dispose();
+            containerManagerProcess.Dispose();
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
               return false;
             }
 
-            var catalogRelativePath = string.Empty;
+            var catalogPath = string.Empty;
 
             string containerSetPath = this.GetContainerSetPath(component);
 
@@ -177,7 +177,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                     // The catalog file in the container set is relative to the set's own folder,
                     // so it is resolved against that directory. It stays empty when no container
                     // matches, and the dialog then gets an empty local catalog path.
-                    catalogRelativePath = Path.Combine(Path.GetDirectoryName(containerSetPath) ?? string.Empty, container.CatalogFile);
+                    catalogPath = Path.Combine(Path.GetDirectoryName(containerSetPath) ?? string.Empty, container.CatalogFile);
                 }
             }
 
@@ -186,7 +186,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 containerDialog.OnErrorInMessagePoolOccured += this.ImportDialog_OnErrorInMessagePoolOccured;
                 // Catalog entries may use forward slashes; these are turned into Windows
                 // separators before the dialog opens the file.
-                containerDialog.ImportLocalCatalog(catalogRelativePath.Replace('/', '\\'));
+                containerDialog.ImportLocalCatalog(catalogPath.Replace('/', '\\'));
 
                 // The compare hooks are wired only when the configured diff tool exists, so no
                 // compare is offered without it.
@@ -406,7 +406,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 return false;
             }
 
-            var catalogRelativePath = string.Empty;
+            var catalogPath = string.Empty;
 
             var containerSetPath = this.GetContainerSetPath(component);
 
@@ -415,7 +415,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 var container = ContainerApiHelpers.FindContainer(containerSetPath, component.ShortName.Value, component.Uuid.ToString(), component.AUTOSARPathName, component.SdId.ToString());
                 if (container != null)
                 {
-                    catalogRelativePath = Path.Combine(Path.GetDirectoryName(containerSetPath) ?? string.Empty, container.CatalogFile);
+                    catalogPath = Path.Combine(Path.GetDirectoryName(containerSetPath) ?? string.Empty, container.CatalogFile);
                 }
             }
 
@@ -426,7 +426,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 importDialog.OnErrorInMessagePoolOccured += this.ImportDialog_OnErrorInMessagePoolOccured;
                 // The A2L import option is hidden for component imports.
                 importDialog.ShowCheckBoxImportA2LFiles = false;
-                importDialog.ImportLocalCatalog(catalogRelativePath.Replace('/', '\\'));
+                importDialog.ImportLocalCatalog(catalogPath.Replace('/', '\\'));
                 // The user cannot untick the AUTOSAR file import for a single component.
                 importDialog.EnableImportAutosarFilesCheckbox = false;
 

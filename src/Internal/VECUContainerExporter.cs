@@ -512,21 +512,21 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                                             progressBarExport.UpdateProgressbar();
                                         int numberOfFiles = 0;
                                         List<string> filesToCopy = new List<string>();
-                                        List<System.Uri> filesToCopyHSet = new List<System.Uri>();
+                                        List<System.Uri> filesToCopyTargets = new List<System.Uri>();
                                         for (int i = 0; i < containerStructureExport.Count; i++)
                                         {
-                                            foreach (ContainerFile file3 in containerStructureExport[i].Fullfilenames)
+                                            foreach (ContainerFile file in containerStructureExport[i].Fullfilenames)
                                             {
                                                 // Only referenced files that are not shadow copies
                                                 // are appended. Their bytes are read from the
                                                 // recorded source path, not from the temp folder.
-                                                if (file3.IsPseudoCopyElement && !file3.IsShadowCopyElement)
+                                                if (file.IsPseudoCopyElement && !file.IsShadowCopyElement)
                                                 {
-                                                    filesToCopy.Add(file3.AdditionalSourceForCopy);
+                                                    filesToCopy.Add(file.AdditionalSourceForCopy);
                                                     // The archive location is the container-relative
                                                     // name with forward slashes and a leading slash. For
                                                     // example, "Comp\a.c" becomes "/Comp/a.c".
-                                                    filesToCopyHSet.Add(new System.Uri("/" + file3.Fullname.Replace("\\", "/"), UriKind.Relative));
+                                                    filesToCopyTargets.Add(new System.Uri("/" + file.Fullname.Replace("\\", "/"), UriKind.Relative));
                                                     numberOfFiles++;
                                                 }
                                             }
@@ -534,7 +534,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                                         // The progress bar is reset for the copy phase, so it now
                                         // counts the appended files, starting from this count.
                                         progressBarExport.InitProgressbar(numberOfFiles);
-                                        zipWriter.AddAdditionalFilesToContainer(dialog.Filename, filesToCopy, filesToCopyHSet, progressBarExport.UpdateProgressbar);
+                                        zipWriter.AddAdditionalFilesToContainer(dialog.Filename, filesToCopy, filesToCopyTargets, progressBarExport.UpdateProgressbar);
                                         }
                                         catch (Exception ex)
                                         {

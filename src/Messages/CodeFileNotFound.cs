@@ -19,8 +19,8 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Messages
 
             // The full path is kept in the link so the shown name can be short without losing
             // where the file is.
-            var param2 = MessageForwarder.EncodeParameterLinkInfo("url", codefilepath);
-            AddParameter(Path.GetFileName(codefilepath), param2);
+            var link = MessageForwarder.EncodeParameterLinkInfo("url", codefilepath);
+            AddParameter(Path.GetFileName(codefilepath), link);
         }
     }
 }

@@ -18,8 +18,8 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Messages
             SubModuleNumber = ContainerManagementComponent.SubModuleNumber;
             MessageCode = 2017;
 
-            var param2 = MessageForwarder.EncodeParameterLinkInfo("url", fullpath);
-            AddParameter(Path.GetFileName(fullpath), param2);
+            var link = MessageForwarder.EncodeParameterLinkInfo("url", fullpath);
+            AddParameter(Path.GetFileName(fullpath), link);
             AddParameter(message);
         }
     }
