@@ -572,8 +572,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 // Those four characters are replaced by ".cts", so "C:\Work\Demo.sdp" becomes
                 // "C:\Work\Demo.cts". A name shorter than four characters throws. A project that has
                 // never been saved has no file and gets an empty path.
-                var containerPath = project.File.Value == null ? string.Empty : project.File.Value.Remove(project.File.Value.Length - 4, 4) + ".cts";
-                return containerPath;
+                return project.File.Value == null ? string.Empty : project.File.Value.Remove(project.File.Value.Length - 4, 4) + ".cts";
             }
 
             // The null file check keeps Remove from throwing for a project that has never been

@@ -333,9 +333,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
 		IProject project = element.GetProject();
 		// Swaps the last four characters of the project file path for ".cts", so this assumes a
 		// three-letter extension. A project that has never been saved gets an empty path.
-		string containerSetPath = project.File.Value == null ? string.Empty : project.File.Value.Remove(project.File.Value.Length - 4, 4) + ".cts";
-
-		return containerSetPath;
+		return project.File.Value == null ? string.Empty : project.File.Value.Remove(project.File.Value.Length - 4, 4) + ".cts";
 		}
 
 		/// <summary>

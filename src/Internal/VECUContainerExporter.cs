@@ -209,7 +209,6 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
             List<Guid> IdsOfCollectedComponents = new List<Guid>();
             foreach (AtomicSoftwareComponentValue asc in this.ecuConfiguration.GetAllAtomicSoftwareComponents())
             {
-                AtomicSoftwareComponentValue singlelinkedASC = asc;
                 List<ContainerFile> filelist = new List<ContainerFile>();
                 // This skip must use the same UUID list as the export loop, otherwise the preview
                 // and the written container would list different groups.
@@ -224,7 +223,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                 // type adds a group with an empty name and no files.
                 if (asc.HasLibraryLink && asc.IsElementInSync)
                 {
-                    AtomicSoftwareComponentType type = singlelinkedASC.LibraryElementLink as AtomicSoftwareComponentType;
+                    AtomicSoftwareComponentType type = asc.LibraryElementLink as AtomicSoftwareComponentType;
 
                     if (type != null && !IdsOfCollectedComponents.Contains(type.Id))
                     {
@@ -418,7 +417,6 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                                         List<Guid> Ids = new List<Guid>();
                                         foreach (AtomicSoftwareComponentValue asc in this.ecuConfiguration.GetAllAtomicSoftwareComponents())
                                         {
-                                            AtomicSoftwareComponentValue singlelinkedASC = asc;
                                             List<ContainerFile> filelist = new List<ContainerFile>();
                                             // Uses the UUIDs gathered during collection, not the
                                             // moduleConfigurations list filled above, so the skip
@@ -430,7 +428,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Internal
                                             string containerName = "";
                                             if (asc.HasLibraryLink && asc.IsElementInSync)
                                             {
-                                                AtomicSoftwareComponentType type = singlelinkedASC.LibraryElementLink as AtomicSoftwareComponentType;
+                                                AtomicSoftwareComponentType type = asc.LibraryElementLink as AtomicSoftwareComponentType;
 
                                                 if (type != null && !Ids.Contains(type.Id))
                                                 {
