@@ -134,7 +134,7 @@ namespace torneTec.SystemDesk.Components.ContainerManagement.Dialogs
         public override void Help()
         {
             // The help context is built from the resource module numbers, not from the static
-            // fields on ContainerManagementComponent, and this page's context ID.
+            // fields on ContainerManagementComponent; the topic is this page's context ID.
             IHelpContext helpContext = HelpManager.CreateHelpContext(Convert.ToInt32(Resources.MainModuleNumber),
                 Convert.ToInt32(Resources.SubModuleNumber),
                 contextId);
